@@ -82,10 +82,9 @@ namespace 短信群发
                 }
                 catch (Exception)
                 {
-                    // Any exception ends the loop, so contacts after the failing one are not
-                    // listed.
+                    // A contact that fails is left out; the ones after it are still listed.
                     n--;
-                    break;
+                    continue;
                 }
             }
            

@@ -29,7 +29,7 @@ namespace 短信群发.Tests
 
         static T Find<T>(PhoneApplicationFrame frame, string name) => (T)((FrameworkElement)frame.Content).FindName(name);
 
-        const string Contacts = "甲, 111\n乙, +86222\n丙, 333-4\n丁, 44 4\n戊\n己, 555, 666\n";
+        const string Contacts = "甲, 111\n乙, +86222\n丙, 333-4\n丁, 44 4\n戊\n庚, \n己, 555, 666\n";
 
         [Fact]
         public void StartOpensMainPageAsRootVisual()

@@ -224,7 +224,7 @@ namespace Microsoft.Phone.UserData
 {
     public enum FilterKind { None }
 
-    // The phone's contacts, read from the file that CONTACTS names: one a line, the name, then its numbers, comma-separated.
+    // The phone's contacts, read from the file that CONTACTS names: one a line, the name, then its numbers, comma-separated; an empty number is a missing one.
     public class Contacts
     {
         public event EventHandler<ContactsSearchEventArgs> SearchCompleted;
@@ -233,7 +233,7 @@ namespace Microsoft.Phone.UserData
         {
             var results = File.ReadAllLines(Environment.GetEnvironmentVariable("CONTACTS")).Where(l => l.Trim() != "")
                 .Select(l => l.Split(','))
-                .Select(f => new Contact { DisplayName = f[0].Trim(), PhoneNumbers = f.Skip(1).Select(n => new ContactPhoneNumber { PhoneNumber = n.Trim() }).ToList() })
+                .Select(f => new Contact { DisplayName = f[0].Trim(), PhoneNumbers = f.Skip(1).Select(n => new ContactPhoneNumber { PhoneNumber = n.Trim() == "" ? null : n.Trim() }).ToList() })
                 .ToList();
             SearchCompleted?.Invoke(this, new ContactsSearchEventArgs { Results = results });
         }
