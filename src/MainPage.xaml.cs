@@ -105,7 +105,7 @@ namespace 短信群发
                 {
                     if (item.Content is CheckBox)
                     {
-                        CheckBox cb = ((item as ListBoxItem).Content as CheckBox);
+                        CheckBox cb = item.Content as CheckBox;
                         // IsChecked is a nullable bool. Only true counts; null and false are
                         // skipped.
                         if (cb.IsChecked.HasValue && cb.IsChecked.Value)

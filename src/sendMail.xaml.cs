@@ -31,7 +31,7 @@ namespace 短信群发
             string mail = NavigationContext.QueryString["mail"];
             if (!string.IsNullOrEmpty(mail))
             {
-                tbName.Text = (mail);
+                tbName.Text = mail;
             }
         }
 
